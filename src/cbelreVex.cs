@@ -110,15 +110,15 @@ namespace AllaRo.JSONParser
                 case JTokenType.Integer:
                     return tkn.Value<string>();
                 case JTokenType.Uri:
-                    return tkn.Value<string>();
+                    return (string)tkn;
                 case JTokenType.Guid:
-                    return tkn.Value<string>();
+                    return (string)tkn;
                 case JTokenType.Comment:
                     return tkn.Value<string>();
                 case JTokenType.TimeSpan:
-                    return tkn.Value<string>();
+                    return (string)tkn;
                 case JTokenType.Bytes:
-                    return tkn.Value<string>();
+                    return (string)tkn;
                 default:
                     return "";
 
