@@ -22,9 +22,9 @@ namespace AllaRo.JSONParser.Example
 
             for (int i = 0; i < parser.GetTokenChildCount(doc); i++)
             {
-                string name = parser.GetPropertyName((JProperty)parser.GetChild(doc, i));
-                JToken value = parser.GetChildByName(doc, name);
-                Console.WriteLine(name + "\t" + parser.GetTokenTypeAsString(value) + "\t" + parser.GetTokenValueAsString(value));
+                JProperty prop = (JProperty)parser.GetChild(doc, i);
+                JToken value = parser.GetChild(prop, 0);
+                Console.WriteLine(parser.GetPropertyName(prop) + "\t" + parser.GetTokenTypeAsString(value) + "\t" + parser.GetTokenValueAsString(value));
             }
 
             Console.WriteLine(parser.JSONToXML(parser.Serialize(doc)));
