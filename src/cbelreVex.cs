@@ -30,8 +30,7 @@ namespace AllaRo.JSONParser
             // from one that produced no text.
             try
             {
-                string result = JsonConvert.SerializeObject(obj);
-                return result;
+                return JsonConvert.SerializeObject(obj);
             }
             catch(Exception)
             {
@@ -45,8 +44,7 @@ namespace AllaRo.JSONParser
             {
                 // Only an object can be the top-level value. An array or scalar root throws here,
                 // as does malformed text, and the caller gets null.
-                JObject result = JsonConvert.DeserializeObject<JObject>(json);
-                return result;
+                return JsonConvert.DeserializeObject<JObject>(json);
             }
             catch (Exception)
             {
@@ -162,14 +160,12 @@ namespace AllaRo.JSONParser
 
         public JObject NewJSONObject()
         {
-            JObject obj = new JObject();
-            return obj;
+            return new JObject();
         }
 
         public JArray NewJSONArray()
         {
-            JArray arr = new JArray();
-            return arr;
+            return new JArray();
         }
 
         public void AddString(JToken cont, string propName, string propval)
@@ -294,8 +290,7 @@ namespace AllaRo.JSONParser
             doc.XmlResolver = null;
             doc.LoadXml(xmlsrc);
             // The root element name becomes the single top-level property of the resulting JSON.
-            string jsonText = JsonConvert.SerializeXmlNode(doc);
-            return jsonText;
+            return JsonConvert.SerializeXmlNode(doc);
 
         }
 
@@ -315,8 +310,7 @@ namespace AllaRo.JSONParser
                         // The writer buffers its output, so it is flushed before the builder is
                         // read.
                         xw.Flush();
-                        string xmlsrc = sw.GetStringBuilder().ToString();
-                        return xmlsrc;
+                        return sw.GetStringBuilder().ToString();
                     }
                 }
             }
